@@ -87,7 +87,7 @@ public class PhysicsBallControl : MonoBehaviour
     }
 
     [Header("JOYSTICK")]
-    public float Sensitivity = 1 / 5;
+    public float Sensitivity = 1f / 5;
 
     public void SetRotation()
     {
