@@ -165,6 +165,7 @@ public class JobTests : SceneTest
         feedback.PlayFeedbackText(Vector3.zero, 12, 1, 0, 0, .2f, "+10", Color.green);
         feedback.PlayPinExplosionParticles(new Vector3(0, 0, 5));
         feedback.SetFire(true);
+        Player.Instance.transform.position = new Vector3(0, 0, 10);
         Run(.3f);
 
         Assert.Equal("STRIKE!\n<size=250>50$</size>", feedback.StrikeFeedbackText.text);
@@ -174,8 +175,12 @@ public class JobTests : SceneTest
         Assert.Equal(new Vector3(0, 0, 5), feedback.PinExplosionParticles[0].transform.position);
         Assert.Equal(Color.white, feedback.SliderFireOutline.effectColor);
         Assert.InRange(feedback.ComboSlider.value, .9f, .99f);
+        Assert.Equal(new Vector3(0, 0, 10), feedback.StrikeFeedbackGO.transform.position);
         Run(1);
         Assert.Equal(Vector3.zero, feedback.StrikeFeedbackGO.transform.localScale);
+        Player.Instance.transform.position = new Vector3(0, 0, 20);
+        Engine.Step(Frame);
+        Assert.Equal(new Vector3(0, 0, 10), feedback.StrikeFeedbackGO.transform.position);
     }
 
     [Fact]

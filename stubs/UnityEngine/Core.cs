@@ -39,7 +39,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
     }
 
-    public enum KeyCode { None, Space, UpArrow, DownArrow, LeftArrow, RightArrow }
+    public enum KeyCode { UpArrow, LeftArrow, RightArrow }
 
     public static class Input
     {

@@ -18,7 +18,6 @@ namespace UnityEngine
         internal static string dataPath = Path.Combine(Path.GetTempPath(), "Game");
 
         public static readonly List<string> Log = new List<string>();
-        public static event Action<string> LogWritten;
 
         internal class Invocation
         {
@@ -68,8 +67,7 @@ namespace UnityEngine
         internal static void Write(string line)
         {
             Log.Add(line);
-            if (LogWritten != null) LogWritten(line);
-            else Console.WriteLine(line);
+            Console.WriteLine(line);
         }
 
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat)
