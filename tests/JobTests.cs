@@ -65,8 +65,7 @@ public class JobTests : SceneTest
 
         auto.SpawnAutoPattern();
 
-        Pattern spawned = Object.FindObjectsOfType<Pattern>().Single(p => p.name.StartsWith("(Clone) Auto Pattern"));
-        Assert.Equal(5, spawned.GetComponentsInChildren<Transform>().Count(t => t.parent == spawned.transform && t.gameObject != spawned.trigger));
+        Assert.Equal(5, AutoPatternRows(out Pattern spawned).Length);
         Assert.Equal(new Vector3(0, 0, 200), spawned.trigger.transform.localPosition);
         Assert.Equal(Vector3.zero, auto.PatternTemplate.trigger.transform.localPosition);
     }

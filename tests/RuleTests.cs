@@ -100,8 +100,7 @@ public class RuleTests : SceneTest
 
         auto.SpawnAutoPattern();
 
-        Pattern spawned = UnityEngine.Object.FindObjectsOfType<Pattern>().Single(p => p.name.Contains("Auto Pattern"));
-        Transform[] rows = spawned.GetComponentsInChildren<Transform>().Where(t => t.parent == spawned.transform && t.gameObject != spawned.trigger).ToArray();
+        Transform[] rows = AutoPatternRows(out Pattern spawned);
         Assert.Equal(new[] { "PinRow(Clone)", "BlockRow(Clone)" }, rows.Select(t => t.name));
         Assert.Equal(new Vector3(0, 0, 50), rows[1].localPosition);
         Assert.Equal(new Vector3(0, 0, 50), spawned.trigger.transform.localPosition);
@@ -115,8 +114,7 @@ public class RuleTests : SceneTest
 
         auto.SpawnAutoPattern();
 
-        Pattern spawned = UnityEngine.Object.FindObjectsOfType<Pattern>().Single(p => p.name.Contains("Auto Pattern"));
-        Assert.Single(spawned.GetComponentsInChildren<Transform>().Where(t => t.parent == spawned.transform && t.gameObject != spawned.trigger).Select(t => t.name).Distinct());
+        Assert.Single(AutoPatternRows(out Pattern spawned).Select(t => t.name).Distinct());
     }
 
     [Fact]

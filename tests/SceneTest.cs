@@ -38,6 +38,14 @@ public abstract class SceneTest
         return Resources.FindObjectsOfTypeAll<GameObject>().OrderBy(g => !g.activeInHierarchy).First(g => g.name == name).GetComponent<T>();
     }
 
+    // The patterns that AutoPattern spawned, in order, and the spawned pattern that holds them.
+    protected static Transform[] AutoPatternRows(out Pattern spawned)
+    {
+        Pattern auto = UnityEngine.Object.FindObjectsOfType<Pattern>().Single(p => p.name.StartsWith("(Clone) Auto Pattern"));
+        spawned = auto;
+        return auto.GetComponentsInChildren<Transform>().Where(t => t.parent == auto.transform && t.gameObject != auto.trigger).ToArray();
+    }
+
     protected static bool Logged(string text)
     {
         return Engine.Log.Exists(line => line.Contains(text));
