@@ -32,7 +32,6 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in objects.ToArray()) DestroyGameObject(g);
-            objects.Clear();
             invokes.Clear();
             keys.Clear();
             prefs.Clear();
