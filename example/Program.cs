@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 // The host's part: builds the scene, runs its frames (60 to a second of game time) and takes typed commands.
@@ -10,8 +12,9 @@ public static class Program
 {
     const float Frame = 1f / 60f;
 
-    public static void Main()
+    public static void Main(string[] args)
     {
+        if (args.Length > 0) Engine.SetPersistentDataPath(args[0]);
         Scene.Build();
         Engine.Step(Frame);
         string line;
@@ -19,7 +22,7 @@ public static class Program
         {
             try
             {
-                Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries));
+                Run(Regex.Matches(line, "\"([^\"]*)\"|\\S+").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray());
             }
             catch (Exception e)
             {
@@ -36,7 +39,7 @@ public static class Program
         switch (words[0])
         {
             case "call" when words.Length >= 3: Call(Find(words[1]), words[2], words.Skip(3).ToArray()); break;
-            case "set" when words.Length >= 4: Set(Find(words[1]), words[2], string.Join(" ", words.Skip(3))); break;
+            case "set" when words.Length >= 3: Set(Find(words[1]), words[2], words.Skip(3).ToArray()); break;
             case "show" when words.Length == 2: Show(Find(words[1])); break;
             case "key" when words.Length == 3 && (words[2] == "down" || words[2] == "up"):
                 Engine.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true), words[2] == "down");
@@ -44,8 +47,9 @@ public static class Program
             case "wait" when words.Length == 2:
                 for (int i = (int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) / Frame); i > 1; i--) Engine.Step(Frame);
                 break;
+            case "pause" when words.Length == 2 && (words[1] == "on" || words[1] == "off"): Engine.Pause(words[1] == "on"); break;
             default:
-                throw new ArgumentException("commands: call OBJECT METHOD [ARGS...], set OBJECT FIELD VALUE, show OBJECT, key KEY down|up, wait SECONDS, quit");
+                throw new ArgumentException("commands: call OBJECT METHOD [ARGS...], set OBJECT FIELD [VALUES...], show OBJECT, key KEY down|up, wait SECONDS, pause on|off, quit");
         }
     }
 
@@ -80,18 +84,26 @@ public static class Program
         throw new ArgumentException("no method " + method + " with " + args.Length + " argument(s) on " + g.name);
     }
 
-    static void Set(GameObject g, string member, string value)
+    static void Set(GameObject g, string member, string[] values)
     {
         foreach (object target in Targets(g))
         {
             FieldInfo f = target.GetType().GetField(member);
             PropertyInfo p = target.GetType().GetProperty(member);
-            if (f != null) f.SetValue(target, Parse(value, f.FieldType));
-            else if (p != null && p.CanWrite) p.SetValue(target, Parse(value, p.PropertyType));
+            if (f != null) f.SetValue(target, Value(values, f.FieldType));
+            else if (p != null && p.CanWrite) p.SetValue(target, Value(values, p.PropertyType));
             else continue;
             return;
         }
         throw new ArgumentException("no field " + member + " on " + g.name);
+    }
+
+    static object Value(string[] values, Type type)
+    {
+        if (!type.IsGenericType || type.GetGenericTypeDefinition() != typeof(List<>)) return Parse(string.Join(" ", values), type);
+        IList list = (IList)Activator.CreateInstance(type);
+        foreach (string value in values) list.Add(Parse(value, type.GetGenericArguments()[0]));
+        return list;
     }
 
     static void Show(GameObject g)
@@ -124,6 +136,7 @@ public static class Program
 
     static object Parse(string text, Type type)
     {
+        if (text == "null" && !type.IsValueType && type != typeof(string)) return null;
         float[] n = type == typeof(Vector3) || type == typeof(Color) ? text.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray() : null;
         if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
         if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);

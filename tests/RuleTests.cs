@@ -192,6 +192,18 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void Upgrade_BoughtLevelAndCashLeftAreKeptWhenTheSceneIsLoadedAgain()
+    {
+        UpgradeManager.Instance.AddCash(500);
+        Get<BallColorUpgrade>("BallColorUpgrade").TryUpgrade();
+
+        Load();
+
+        Assert.Equal(400, UpgradeManager.Instance.CurrentCash);
+        Assert.Equal(1, Get<BallColorUpgrade>("BallColorUpgrade").CurrentLevel);
+    }
+
+    [Fact]
     public void Shop_ItemLockedByLevelShowsTheLevelAndUnlocksAtIt()
     {
         CustomItem checker = Get<CustomItem>("CheckerBall");
@@ -331,5 +343,18 @@ public class RuleTests : SceneTest
         Assert.True(Logged("No Interstitial to display"));
         Assert.False(Logged("Interstitial:Displayed"));
         Assert.Equal(0, UpgradeManager.Instance.CurrentCash);
+    }
+
+    [Fact]
+    public void Ads_ComingBackFromAPauseReconnectsAttribution()
+    {
+        Func<int> connects = () => Engine.Log.Count(line => line == "Tenjin: connect");
+        int before = connects();
+
+        Engine.Pause(true);
+        Assert.Equal(before, connects());
+        Engine.Pause(false);
+
+        Assert.Equal(before + 1, connects());
     }
 }

@@ -1,4 +1,5 @@
 // Plain stand-in of Unity's core services (Debug, PlayerPrefs, Application, Time, Input, Handheld) and attributes, for running the game's scripts without Unity.
+// PlayerPrefs are kept in a file in the data folder, as Unity keeps them on the device.
 using System;
 
 namespace UnityEngine
@@ -13,7 +14,11 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         public static int GetInt(string key, int defaultValue = 0) { return Engine.prefs.TryGetValue(key, out object v) ? (int)v : defaultValue; }
-        public static void SetInt(string key, int value) { Engine.prefs[key] = value; }
+        public static void SetInt(string key, int value)
+        {
+            Engine.prefs[key] = value;
+            Engine.SavePrefs();
+        }
     }
 
     public static class Application

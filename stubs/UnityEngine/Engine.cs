@@ -1,5 +1,5 @@
 // Plain stand-in of the Unity host: the part of the engine that loads, runs and clones objects. Unity has no such class;
-// its public members are the host calls that Unity itself makes (advance a frame, hold a key, choose the data folder, reset).
+// its public members are the host calls that Unity itself makes (advance a frame, hold a key, choose the data folder, reset, pause the app).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,6 +16,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> keys = new HashSet<KeyCode>();
         internal static Dictionary<string, object> prefs = new Dictionary<string, object>();
         internal static string dataPath = Path.Combine(Path.GetTempPath(), "Game");
+        const string PrefsFile = "PlayerPrefs.txt";
 
         public static readonly List<string> Log = new List<string>();
 
@@ -34,7 +35,8 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray()) DestroyGameObject(g);
             invokes.Clear();
             keys.Clear();
-            prefs.Clear();
+            string saved = Path.Combine(dataPath, PrefsFile);
+            prefs = File.Exists(saved) ? File.ReadAllLines(saved).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => (object)int.Parse(p[1])) : new Dictionary<string, object>();
             Log.Clear();
             Time.time = Time.unscaledTime = Time.deltaTime = Time.unscaledDeltaTime = 0;
             Time.timeScale = 1;
@@ -47,7 +49,7 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
 
-            List<MonoBehaviour> live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+            List<MonoBehaviour> live = Live();
             foreach (MonoBehaviour b in live.Where(b => b.enabled && b.awoken && !b.started && b.Alive))
             {
                 b.started = true;
@@ -63,6 +65,22 @@ namespace UnityEngine
             }
         }
 
+        // The app goes to the background (true) or comes back (false).
+        public static void Pause(bool paused)
+        {
+            foreach (MonoBehaviour b in Live().Where(b => b.enabled && b.awoken && b.Alive)) Call(b, "OnApplicationPause", paused);
+        }
+
+        static List<MonoBehaviour> Live()
+        {
+            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        }
+
+        internal static void SavePrefs()
+        {
+            File.WriteAllLines(Path.Combine(Application.persistentDataPath, PrefsFile), prefs.Select(p => p.Key + "\t" + p.Value));
+        }
+
         internal static void Write(string line)
         {
             Log.Add(line);
@@ -74,14 +92,14 @@ namespace UnityEngine
             invokes.Add(new Invocation { target = target, method = method, due = Time.time + time, repeat = repeat });
         }
 
-        static void Call(MonoBehaviour b, string method)
+        static void Call(MonoBehaviour b, string method, params object[] args)
         {
             for (Type t = b.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, args.Select(a => a.GetType()).ToArray(), null);
                 if (m != null)
                 {
-                    try { m.Invoke(b, null); }
+                    try { m.Invoke(b, args); }
                     catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " (" + t.Name + "." + method + ")"); }
                     return;
                 }
