@@ -111,6 +111,10 @@ public class JobTests : SceneTest
         Assert.True(File.Exists(Path.Combine(DataPath, "bm.sec")));
         Run(1);
         Assert.False(Player.Instance.GetComponent<Rigidbody>().isKinematic);
+        BonusManager.Instance.CooldownSeconds = 0;
+        Run(.5f);
+        Assert.True(BonusManager.Instance.ActiveBonusGO.activeSelf);
+        Assert.Equal(Vector3.one, BonusManager.Instance.ActiveBonusGO.transform.localScale);
     }
 
     [Fact]

@@ -131,6 +131,29 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void Obstacles_SwingOnEachAxisFromTheLocalRestSpot_AndLoopTogether()
+    {
+        MoveObject mover = Get<MoveObject>("MovingObstacle");
+        Transform parent = new GameObject("MoverParent").transform;
+        parent.position = new Vector3(0, 0, 100);
+        mover.transform.parent = parent;
+        mover.moveX = false;
+        mover.moveY = mover.moveZ = true;
+        mover.yTargetPosition = 1;
+        mover.ySpeed = 1;
+        mover.zTargetPosition = 2;
+        mover.zSpeed = 2;
+        Player.Instance.launchingPhase = true;
+
+        Run(2.75f);
+        Assert.Equal(4, mover.transform.position.z);
+        Run(1.5f);
+        Assert.Equal(0, mover.transform.position.y);
+        Run(2.5f);
+        Assert.Equal(2, mover.transform.position.y);
+    }
+
+    [Fact]
     public void Bonus_SavedRewardTimeIsReadBackAndShowsTheTimeLeft()
     {
         File.WriteAllText(Path.Combine(DataPath, "bm.sec"), DateTime.Now.AddSeconds(-600).ToBinary().ToString());
@@ -268,6 +291,22 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void Feedback_3DTextsAreRemovedAfterTheirAnimation_AndAMissedPinLeavesTheStrikeToEnd()
+    {
+        FeedbackManager feedback = FeedbackManager.Instance;
+        feedback.Show3DTextFeedback("Good shot", Vector3.zero, Color.white);
+        feedback.Show3DTMPFeedback("Nice", Vector3.zero, .5f);
+        feedback.ShowStrikeFeedback(Vector3.zero);
+        Run(.3f);
+
+        feedback.ShowMissedPinFeedback(Vector3.zero);
+        Run(1.5f);
+
+        Assert.DoesNotContain(Resources.FindObjectsOfTypeAll<GameObject>(), g => g.name == "MayhemText(Clone)" || g.name == "TMPFeedback(Clone)");
+        Assert.Equal(Vector3.zero, feedback.StrikeFeedbackGO.transform.localScale);
+    }
+
+    [Fact]
     public void Feedback_PinExplosionUsesTheCaptureParticlesInCaptureMode()
     {
         CaptureManager capture = Get<CaptureManager>("CaptureManager");
@@ -329,13 +368,14 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
-    public void Ads_WithoutAnAdShowRewardedAsksAgainAndShowInterstitialShowsNothing()
+    public void Ads_WithoutAnAdShowRewardedAsksAgainAndTimeGoesOn_AFailedUnityAdClosesIt_AndShowInterstitialShowsNothing()
     {
         RewardedButton button = Resources.FindObjectsOfTypeAll<RewardedButton>().Single();
         int requests = Engine.Log.Count(line => line.Contains("No fill"));
         MonetizationManager.Instance.AdShowingFrequency = 0;
 
         button.ShowRewarded();
+        Assert.Equal(1, Time.timeScale);
         MonetizationManager.Instance.ShowInterstitial();
 
         Assert.True(Logged("No rewarded loaded to display"));
@@ -343,6 +383,11 @@ public class RuleTests : SceneTest
         Assert.True(Logged("No Interstitial to display"));
         Assert.False(Logged("Interstitial:Displayed"));
         Assert.Equal(0, UpgradeManager.Instance.CurrentCash);
+
+        MonetizationManager.Instance.OverrideWithUnityAds = true;
+        button.ShowRewarded();
+        Assert.Equal(1, Time.timeScale);
+        Assert.True(Logged("Rewarded closed before its end: no reward for shopreward"));
     }
 
     [Fact]

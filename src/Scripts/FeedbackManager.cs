@@ -342,7 +342,7 @@ public class FeedbackManager : MonoBehaviour
 
         LeanTween.cancel(txtmp.gameObject);
         LeanTween.scale(txtmp.gameObject, Vector3.one, .15f).setEase(LeanTweenType.easeOutBack);
-        LeanTween.scale(txtmp.gameObject, Vector3.zero, .5f).setDelay(duration).setEase(LeanTweenType.easeInBack);
+        LeanTween.scale(txtmp.gameObject, Vector3.zero, .5f).setDelay(duration).setEase(LeanTweenType.easeInBack).setOnComplete(() => Destroy(txtmp.gameObject));
     }
     public TMPro.TextMeshPro TMPFeedback;
     public void Show3DTextFeedback (string txt, Vector3 p, Color c)
@@ -365,7 +365,7 @@ public class FeedbackManager : MonoBehaviour
         LeanTween.cancel(fx.gameObject);
         LeanTween.scale(fx.gameObject, Vector3.one, .15f).setEase(LeanTweenType.easeOutBack);
         LeanTween.scale(fx.gameObject, Vector3.zero, .5f).setDelay(duration).setEase(LeanTweenType.easeInBack).setOnStart(stopMayhemFollow);
-        LeanTween.alpha(fx.gameObject, 0f, .5f).setDelay(duration).setEase(LeanTweenType.easeInBack).setOnStart(stopMayhemFollow);
+        LeanTween.alpha(fx.gameObject, 0f, .5f).setDelay(duration).setEase(LeanTweenType.easeInBack).setOnStart(stopMayhemFollow).setOnComplete(() => Destroy(fx.gameObject));
     }
 
     private void stopMayhemFollow()
@@ -409,7 +409,7 @@ public class FeedbackManager : MonoBehaviour
     public void ShowMissedPinFeedback(Vector3 p)
     {
         Debug.Log("missed pin feedback : " + p.ToString());
-        LeanTween.cancel(StrikeFeedbackGO);
+        LeanTween.cancel(MissedPinFeedbackGO);
         MissedPinFeedbackGO.transform.localScale = Vector3.zero;
         Vector3 tempPos = p;
         MissedPinFeedbackGO.transform.localEulerAngles = new Vector3(0, 0, p.x/5*25);

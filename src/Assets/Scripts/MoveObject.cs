@@ -29,7 +29,7 @@ public class MoveObject : MonoBehaviour {
         {
             if (Player.Instance.launchingPhase || Player.Instance.cruisePhase)
             {
-                defaultLocalPosition = transform.position;
+                defaultLocalPosition = transform.localPosition;
                 started = true;
                 Move();
             }
@@ -39,11 +39,13 @@ public class MoveObject : MonoBehaviour {
 
     public void Move()
     {
+        if (LeanTween.isTweening(gameObject))
+            return;
         if (moveX)
         {
-            LeanTween.move(gameObject, defaultLocalPosition + xTargetPosition * 2 * transform.right, xSpeed).setDelay(PauseBetweenLoops).setOnComplete(
+            LeanTween.moveLocal(gameObject, defaultLocalPosition + xTargetPosition * 2 * (transform.localRotation * Vector3.right), xSpeed).setDelay(PauseBetweenLoops).setOnComplete(
                 (object x) => {
-                    LeanTween.move(gameObject, defaultLocalPosition, xSpeed).setDelay(PauseBetweenLoops).setOnComplete(Move);
+                    LeanTween.moveLocal(gameObject, defaultLocalPosition, xSpeed).setDelay(PauseBetweenLoops).setOnComplete(Move);
                 }
             );
         }

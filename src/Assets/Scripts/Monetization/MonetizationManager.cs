@@ -123,9 +123,15 @@ public class MonetizationManager : MonoBehaviour {
             return;
 
         // ADMOB
+#if UNITY_IOS
+        interstitialUnitId = AdMobInterstitialIdIos;
+        rewardedUnitId = AdMobRewardedIdIos;
+        AdMobAppId = AdMobAppIdIos;
+#else
         interstitialUnitId = AdMobInterstitialIdAndroid;
         rewardedUnitId = AdMobRewardedIdAndroid;
         AdMobAppId = AdMobAppIdAndroid;
+#endif
 
         if (TestMode)
         {
@@ -133,7 +139,11 @@ public class MonetizationManager : MonoBehaviour {
             rewardedUnitId = "ca-app-pub-3940256099942544/5224354917";
         }
 
+#if UNITY_IOS
+        AdMobAppId = AdMobAppIdIos;
+#else
         AdMobAppId = AdMobAppIdAndroid;
+#endif
 
         AdmobRewarded = GoogleMobileAds.Api.RewardBasedVideoAd.Instance;
 
@@ -293,6 +303,7 @@ public class MonetizationManager : MonoBehaviour {
         else
         {
             Debug.LogWarning("No rewarded loaded to display");
+            Time.timeScale = 1;
             RequestRewardBasedVideo();
         }
 
@@ -309,9 +320,13 @@ public class MonetizationManager : MonoBehaviour {
                 break;
             case ShowResult.Skipped:
                 Debug.Log("The ad was skipped before reaching the end.");
+                Time.timeScale = 1;
+                CloseRewardedBeforeValidation();
                 break;
             case ShowResult.Failed:
                 Debug.LogError("The ad failed to be shown.");
+                Time.timeScale = 1;
+                CloseRewardedBeforeValidation();
                 break;
         }
     }

@@ -121,7 +121,7 @@ public class BonusManager : MonoBehaviour
 
         LeanTween.scale(ActiveBonusGO, Vector3.one * 1.25f, .5f).setEase(LeanTweenType.easeOutExpo).setOnComplete((x) =>
         {
-            LeanTween.scale(ActiveBonusGO, Vector3.zero, .25f).setEase(LeanTweenType.easeInBack);
+            LeanTween.scale(ActiveBonusGO, Vector3.zero, .25f).setEase(LeanTweenType.easeInBack).setOnComplete(() => ActiveBonusGO.transform.localScale = Vector3.one);
         });
     }
 
