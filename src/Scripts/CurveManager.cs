@@ -34,7 +34,7 @@ public class CurveManager : MonoBehaviour
     {
  
 
-        float OriginalD = d;
+        float distanceOnCurve = d;
 
         if (d > CurrentCurveDistance)
         {
@@ -43,19 +43,15 @@ public class CurveManager : MonoBehaviour
             return CalcPositionByDistance(d);
         }
 
-        BGCurve curve;
-        Vector3 p=Vector3.zero;
         for(int i=0;i<GeneratedCurveDistances.Count-1;i++)
         {
             if(d<GeneratedCurveDistances[i])
             {
-                curve = GeneratedCurves[i];
                 if(i>0)
                 {
-                    OriginalD = d - GeneratedCurveDistances[i - 1];
+                    distanceOnCurve = d - GeneratedCurveDistances[i - 1];
                 }
-                p = GeneratedMath[i].CalcPositionByDistance(OriginalD, false);
-                return p;
+                return GeneratedMath[i].CalcPositionByDistance(distanceOnCurve, false);
             }
         }
 
@@ -67,30 +63,26 @@ public class CurveManager : MonoBehaviour
     {
 
 
-        float OriginalD = d;
+        float distanceOnCurve = d;
 
         if (d >= CurrentCurveDistance)
         {
            return Vector3.zero;
         }
 
-        BGCurve curve;
-        Vector3 p = Vector3.zero;
         for (int i = 0; i < GeneratedCurveDistances.Count - 1; i++)
         {
             if (d <= GeneratedCurveDistances[i])
             {
-                curve = GeneratedCurves[i];
                 if (i > 0)
                 {
-                    OriginalD = d - GeneratedCurveDistances[i - 1];
+                    distanceOnCurve = d - GeneratedCurveDistances[i - 1];
                 }
-                p = GeneratedMath[i].CalcTangentByDistance(OriginalD, false);
-                return p;
+                return GeneratedMath[i].CalcTangentByDistance(distanceOnCurve, false);
             }
         }
 
-        return p;
+        return Vector3.zero;
 
     }
 
@@ -121,7 +113,6 @@ public class CurveManager : MonoBehaviour
     public void AddCurveToGenerated()
     {
       
-        bool FirstCurve = false;
         //INIT CURVE
         BGCurve curveToInstantiate = AvailableCurves[Random.Range(0, AvailableCurves.Count)];
 
@@ -132,8 +123,6 @@ public class CurveManager : MonoBehaviour
 
         if(GeneratedCurves.Count==0)
         {
-
-            FirstCurve = true;
             curve.transform.position = Vector3.zero;
             curve.EventMode = BGCurve.EventModeEnum.NoEvents;
             curve.GetComponent<BansheeGz.BGSpline.Components.BGCcVisualizationLineRenderer>().UpdateAtStart = false;

@@ -24,7 +24,6 @@ public class ObstacleBlockGroup : MonoBehaviour {
 
         float z = transform.position.z;
         float x = transform.position.x;
-        float y = transform.position.y;
 
         transform.position = CurveManager.Instance.CalcPositionByDistance(z);
         transform.forward = CurveManager.Instance.CalcTangentByDistance(z);

@@ -41,13 +41,10 @@ public class AutoPattern : MonoBehaviour
 
         if (ExactList)
         {
-            GameObject lastSpawned = AvailablePatterns[0];
-
             for (int i = 0; i < AvailablePatterns.Count; i++)
             {
-                lastSpawned = AvailablePatterns[i];
-                GameObject G = Instantiate(lastSpawned, P.transform);
-                G.gameObject.SetActive(true);
+                GameObject G = Instantiate(AvailablePatterns[i], P.transform);
+                G.SetActive(true);
                 G.transform.localPosition = new Vector3(0, 0, DistanceBetweenPatterns * i);
 
                 P.trigger.transform.localPosition = new Vector3(0, 0, DistanceBetweenPatterns * (AvailablePatterns.Count -1));
@@ -64,7 +61,7 @@ public class AutoPattern : MonoBehaviour
                 }
 
                 GameObject G = Instantiate(lastSpawned, P.transform);
-                G.gameObject.SetActive(true);
+                G.SetActive(true);
                 G.transform.localPosition = new Vector3(0, 0, DistanceBetweenPatterns * i);
 
                 P.trigger.transform.localPosition = new Vector3(0, 0, DistanceBetweenPatterns * (PatternsToSpawn-1));
