@@ -8,7 +8,7 @@ public class FireSpeedUpgrade : Upgrade
     {
        if (UpgradeNameDisplayer != null)
         {
-            UpgradeNameDisplayer.text = UpgradeName.ToString();
+            UpgradeNameDisplayer.text = UpgradeName;
         }
         if (UpradeCostDisplayer != null)
         {

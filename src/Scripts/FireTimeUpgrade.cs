@@ -7,7 +7,7 @@ public class FireTimeUpgrade : Upgrade
     {
         if (UpgradeNameDisplayer != null)
         {
-            UpgradeNameDisplayer.text = UpgradeName.ToString();
+            UpgradeNameDisplayer.text = UpgradeName;
         }
         if (UpradeCostDisplayer != null)
         {

@@ -16,7 +16,7 @@ public class BallColorUpgrade : Upgrade
     {
         if (UpgradeNameDisplayer != null)
         {
-            UpgradeNameDisplayer.text = UpgradeName + "";
+            UpgradeNameDisplayer.text = UpgradeName;
         }
 
         if (UpradeCostDisplayer != null)
