@@ -134,7 +134,6 @@ public class Pattern : MonoBehaviour {
         if (PinCurve == null)
             return;
 
-        //1
         Debug.Log("Points : " + PinCurve.PointsCount);
         if (lastCurveEnd != Vector3.zero)
         {
@@ -154,7 +153,6 @@ public class Pattern : MonoBehaviour {
         lastCurveEndAngle = PinCurve.Points[1].PointTransform.localEulerAngles.y;
 
 
-        //2
         BansheeGz.BGSpline.Curve.BGCurveBaseMath model = new BansheeGz.BGSpline.Curve.BGCurveBaseMath(PinCurve, new BansheeGz.BGSpline.Curve.BGCurveBaseMath.Config(BansheeGz.BGSpline.Curve.BGCurveBaseMath.Fields.PositionAndTangent));
 
         for (int i = 0; i < SpawnManager.Instance.PinsPerCurve; i++)
