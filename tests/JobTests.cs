@@ -151,6 +151,7 @@ public class JobTests : SceneTest
         Assert.Equal(1000 - 200 - 150 - 300, UpgradeManager.Instance.CurrentCash);
         Assert.Equal(Color.red, Player.Instance.ballRenderer.material.color);
         Assert.True(Get<Transform>("RedBallEquipped").gameObject.activeSelf);
+        Assert.Equal(Color.white, Get<Image>("RedBall").color);
         Assert.False(Get<Transform>("WhiteBallEquipped").gameObject.activeSelf);
         Assert.Equal(Color.blue, Get<Text>("RedBallPrice").color);
         Assert.Equal(Color.green, Get<Text>("WhiteBallPrice").color);
@@ -199,6 +200,9 @@ public class JobTests : SceneTest
         Player.Instance.transform.position = new Vector3(5, 0, 0);
         Engine.Step(Frame);
         Assert.Equal(10, cam.localEulerAngles.z, 3);
+        Player.Instance.transform.position = new Vector3(2.5f, 0, 0);
+        Engine.Step(Frame);
+        Assert.Equal(5, cam.localEulerAngles.z, 3);
     }
 
     [Fact]
@@ -258,12 +262,14 @@ public class JobTests : SceneTest
     {
         CaptureManager capture = Get<CaptureManager>("CaptureManager");
         capture.gameObject.SetActive(true);
+        Player.Instance.ballRenderer.material.mainTexture = new Texture();
 
         capture.InitializeCaptureTheme();
 
         Assert.Equal("CapturePinBody", Get<Pin>("Pin").PinBodyRenderer.material.mainTexture.name);
         Assert.Equal("CapturePinStripe", Get<Pin>("Pin").PinBorderRenderer.material.mainTexture.name);
         Assert.Equal(new Color(1, 0, 1), Player.Instance.ballRenderer.material.color);
+        Assert.Null(Player.Instance.ballRenderer.material.mainTexture);
         Assert.True(capture.captureTrail.activeSelf);
         Assert.All(UIController.Instance.UIPanels, panel => Assert.Equal(0, panel.alpha));
     }

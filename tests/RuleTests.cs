@@ -73,11 +73,13 @@ public class RuleTests : SceneTest
         BGCurveBaseMath math = new BGCurveBaseMath(pattern.PinCurve, new BGCurveBaseMath.Config(BGCurveBaseMath.Fields.PositionAndTangent));
         Assert.InRange(pattern.PinCurve.Points[1].PointTransform.forward.x - math.CalcTangentByDistance(math.GetDistance(-1)).x, -.03f, .03f);
         Vector3 end = pattern.PinCurve.Points[1].PositionWorld;
+        float angle = pattern.PinCurve.Points[1].PointTransform.localEulerAngles.y;
         Assert.Equal(end, Pattern.lastCurveEnd);
         Assert.NotEmpty(pattern.GetComponentsInChildren<PinGroup>());
 
         pattern.SpawnPinsOnCurve();
         Assert.Equal(end + new Vector3(0, 0, 5), pattern.PinCurve.Points[0].PositionWorld);
+        Assert.Equal(angle, pattern.PinCurve.Points[1].PointTransform.localEulerAngles.y);
     }
 
     [Fact]
@@ -187,6 +189,7 @@ public class RuleTests : SceneTest
         UpgradeManager.Instance.AddCash(100);
 
         fireTime.TryUpgrade();
+        fireTime.TryUpgrade();
 
         Assert.Equal(0, fireTime.CurrentLevel);
         Assert.Equal(100, UpgradeManager.Instance.CurrentCash);
@@ -238,6 +241,7 @@ public class RuleTests : SceneTest
         checker.Action();
 
         Assert.True(checker.ParentGroup.IsEquipped(checker));
+        Assert.Single(Engine.Log, line => line == "Handheld.Vibrate");
         Assert.Equal("Checker", Player.Instance.ballRenderer.material.mainTexture.name);
         Assert.Equal(Color.white, Player.Instance.ballRenderer.material.color);
     }
@@ -256,6 +260,8 @@ public class RuleTests : SceneTest
         RewardBasedVideoAd.Instance.LoadForTest();
         red.Action();
         Assert.True(offer.activeSelf);
+        Run(.5f);
+        Assert.Equal(Color.black, red.PriceDisplayer.color);
     }
 
     [Fact]
@@ -278,9 +284,12 @@ public class RuleTests : SceneTest
     {
         FeedbackManager feedback = FeedbackManager.Instance;
         feedback.SetFire(true);
+        Player.Instance.transform.rotation = Quaternion.Euler(0, 30, 0);
 
         feedback.ShowStrikeFeedback(Vector3.zero);
         Assert.Equal("STRIKE!", feedback.FireTextFeedback.text);
+        Assert.Equal(30, feedback.FireTextFeedbackGO.transform.localEulerAngles.y, 3);
+        Assert.Equal(0, feedback.MayhemFeedbackGO.transform.localEulerAngles.y, 3);
         Run(.3f);
         Assert.Equal(Vector3.one, feedback.FireTextFeedbackGO.transform.localScale);
         Assert.False(LeanTween.isTweening(feedback.StrikeFeedbackGO));
@@ -388,6 +397,34 @@ public class RuleTests : SceneTest
         button.ShowRewarded();
         Assert.Equal(1, Time.timeScale);
         Assert.True(Logged("Rewarded closed before its end: no reward for shopreward"));
+        button.RewardType = "boostreward";
+        button.ShowRewarded();
+        Assert.True(Logged("Tenjin event: Rewarded:Closed:BoostReward"));
+    }
+
+    [Fact]
+    public void Ads_FailedLoadsAreAskedAgainOnce_AndDeactivatedAdsNeverThrow()
+    {
+        MonetizationManager ads = MonetizationManager.Instance;
+        Func<int> fills = () => Engine.Log.Count(line => line.Contains("No fill"));
+        Func<int> interstitials = () => Engine.Log.Count(line => line.Contains("HandleAdFailedEvent"));
+        int before = fills(), interstitialsBefore = interstitials();
+        ads.RequestRewardBasedVideo();
+        int once = fills() - before;
+        ads.RequestRewardBasedVideo();
+        Assert.Equal(2 * once, fills() - before);
+
+        before = fills();
+        Run(10.1f);
+        Assert.Equal(before + once, fills());
+        Assert.Equal(interstitialsBefore + 1, interstitials());
+
+        ads.ActivateAds = false;
+        ads.AdmobRewarded = null;
+        Resources.FindObjectsOfTypeAll<RewardedButton>().Single().ShowRewarded();
+        Run(1);
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Logged("NullReferenceException"));
     }
 
     [Fact]

@@ -385,12 +385,12 @@ public class FeedbackManager : MonoBehaviour
     public void Show3DFireTextFeedback(string txt, Vector3 p, Color c, float duration)
     {
         FireTextFeedback.text = txt;
-        LeanTween.cancel(ltfireScale);
+        LeanTween.cancel(FireTextFeedbackGO);
         FireTextFeedbackGO.transform.localScale = Vector3.zero;
         Vector3 tempPos = p + new Vector3(0,0,-2);
         FireTextFeedbackGO.transform.localEulerAngles = new Vector3(0, 0, Random.Range(-7.5f, 7.5f));
         FireTextFeedbackGO.transform.position = tempPos;
-        MayhemFeedbackGO.transform.rotation = Player.Instance.transform.rotation;
+        FireTextFeedbackGO.transform.rotation = Player.Instance.transform.rotation;
 
         ltfireScale = LeanTween.scale(FireTextFeedbackGO, Vector3.one, .25f).setEase(LeanTweenType.easeOutBack).id;
         ltfireScale = LeanTween.scale(FireTextFeedbackGO, Vector3.zero, .5f).setDelay(duration).setEase(LeanTweenType.easeInBack).setOnStart(stopFireTextFollow).id;

@@ -145,8 +145,8 @@ public class Pattern : MonoBehaviour {
             Vector3 position = PinCurve.Points[0].PositionLocal;
             position.x = Random.Range(-5.0f, 5.0f);
             PinCurve.Points[0].PositionLocal = position;
+            PinCurve.Points[1].PointTransform.localEulerAngles = new Vector3(0, Random.Range(-15.0f, 15.0f), 0);
         }
-        PinCurve.Points[1].PointTransform.localEulerAngles = new Vector3(0, Random.Range(-15.0f, 15.0f), 0);
 
 
         lastCurveEnd = PinCurve.Points[1].PositionWorld;

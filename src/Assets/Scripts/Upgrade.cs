@@ -75,7 +75,8 @@ public class Upgrade : MonoBehaviour
         if (UpradeCostDisplayer == null)
             return;
 
-        defaultUpgradeCostColor = UpradeCostDisplayer.color;
+        if (!LeanTween.isTweening(UpradeCostDisplayer.gameObject))
+            defaultUpgradeCostColor = UpradeCostDisplayer.color;
         UpradeCostDisplayer.color = Color.red;
 
         LeanTween.cancel(UpradeCostDisplayer.gameObject);

@@ -44,7 +44,7 @@ public class MonetizationManager : MonoBehaviour {
         get {
             if (OverrideWithUnityAds)
                 return Advertisement.IsReady();
-            return AdmobRewarded.IsLoaded();
+            return AdmobRewarded != null && AdmobRewarded.IsLoaded();
         }
 
     }
@@ -182,6 +182,10 @@ public class MonetizationManager : MonoBehaviour {
 
         isRewardedLoaded = false;
         
+        AdmobRewarded.OnAdRewarded -= this.HandleRewardBasedVideoRewarded;
+        AdmobRewarded.OnAdClosed -= this.HandleRewardBasedVideoClosed;
+        AdmobRewarded.OnAdFailedToLoad -= this.HandleRewardBasedVideoFailedToLoad;
+        AdmobRewarded.OnAdLoaded -= this.HandleRewardBasedVideoLoaded;
         AdmobRewarded.OnAdRewarded += this.HandleRewardBasedVideoRewarded;
         AdmobRewarded.OnAdClosed += this.HandleRewardBasedVideoClosed;
         AdmobRewarded.OnAdFailedToLoad += this.HandleRewardBasedVideoFailedToLoad;
@@ -235,6 +239,9 @@ public class MonetizationManager : MonoBehaviour {
 
 	public void ShowRewarded(string type, RewardedButton buttonClicked)
 	{
+        if (!ActivateAds)
+            return;
+
         Time.timeScale = 0;
 
         lastRewardTypeShowing = type;
@@ -334,6 +341,8 @@ public class MonetizationManager : MonoBehaviour {
     public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
     {
         Debug.LogWarning("HandleAdFailedEvent received");
+        CancelInvoke("RequestAdMobInterstitial");
+        Invoke("RequestAdMobInterstitial", 10f);
     }
 
     public void HandleOnAdClosed(object sender, System.EventArgs args)
@@ -346,6 +355,8 @@ public class MonetizationManager : MonoBehaviour {
     {
         Debug.LogWarning("HandleRewardBasedVideoFailedToLoad event received with message: " + args.Message);
         isRewardedLoaded = false;
+        CancelInvoke("RequestRewardBasedVideo");
+        Invoke("RequestRewardBasedVideo", 10f);
     }
 
     public void HandleRewardBasedVideoRewarded(object sender, Reward args)
@@ -482,6 +493,11 @@ public class MonetizationManager : MonoBehaviour {
         {
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Rewarded:Closed:LimitedOfferReward");
             TenjinInstance.SendEvent("Rewarded:Closed:LimitedOfferReward");
+        }
+        else if (lastRewardTypeShowing == "boostreward")
+        {
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Rewarded:Closed:BoostReward");
+            TenjinInstance.SendEvent("Rewarded:Closed:BoostReward");
         }
         else
         {

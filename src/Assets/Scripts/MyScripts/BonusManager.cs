@@ -147,6 +147,7 @@ public class BonusManager : MonoBehaviour
         {
             fileSaved = false;
             message = "Unable to serialize Daily Reward: " + exception;
+            Debug.Log(message);
         }
 
         stream.Close();

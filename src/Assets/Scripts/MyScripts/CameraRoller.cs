@@ -20,13 +20,13 @@ public class CameraRoller : MonoBehaviour
         {
             if (UseLocalPosition)
             {
-                float normalizedValue = (Mathf.Clamp(Target.localPosition.x, -MaxTargetAmplitude, MaxTargetAmplitude) + MaxTargetAmplitude * .5f) / MaxTargetAmplitude;
+                float normalizedValue = (Mathf.Clamp(Target.localPosition.x, -MaxTargetAmplitude, MaxTargetAmplitude) + MaxTargetAmplitude) / (2 * MaxTargetAmplitude);
                 float z = Mathf.Lerp(-MaxRollAngle, MaxRollAngle, normalizedValue);
                 transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, z);
             }
             else
             {
-                float normalizedValue = (Mathf.Clamp(Target.position.x, -MaxTargetAmplitude, MaxTargetAmplitude) + MaxTargetAmplitude * .5f) / MaxTargetAmplitude;
+                float normalizedValue = (Mathf.Clamp(Target.position.x, -MaxTargetAmplitude, MaxTargetAmplitude) + MaxTargetAmplitude) / (2 * MaxTargetAmplitude);
                 float z = Mathf.Lerp(-MaxRollAngle, MaxRollAngle, normalizedValue);
                 transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, z);
             }

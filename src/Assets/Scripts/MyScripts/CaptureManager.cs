@@ -40,6 +40,7 @@ public class CaptureManager : MonoBehaviour
         else
         {
             Player.Instance.ballRenderer.material.color = captureBallColor;
+            Player.Instance.ballRenderer.material.mainTexture = null;
         }
 
         captureTrail.SetActive(true);

@@ -43,7 +43,7 @@ public class CustomItem : MonoBehaviour
         }
 
         // Override
-        if (UnlockByLevel && LevelManager.Instance.CurrentLevel >= PriceOrLevel)
+        if (UnlockByLevel && LevelManager.Instance.CurrentLevel >= PriceOrLevel && !Owned)
             Unlock();
 
         EquippedGO.SetActive(false);
@@ -54,6 +54,7 @@ public class CustomItem : MonoBehaviour
             EquippedGO.SetActive(true);
             PriceDisplayer.text = string.Empty;
             PriceDisplayer.color = Color.blue;
+            buttonImage.color = Color.white;
         }
         // UNLOCKED
         else if (Owned)
@@ -106,7 +107,8 @@ public class CustomItem : MonoBehaviour
 
     public void FailedUpgradeAnimation()
     {
-        defaultUpgradeCostColor = PriceDisplayer.color;
+        if (!LeanTween.isTweening(gameObject))
+            defaultUpgradeCostColor = PriceDisplayer.color;
         PriceDisplayer.color = Color.red;
 
         if (SoundManager.Instance != null)

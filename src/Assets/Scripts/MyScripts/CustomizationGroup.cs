@@ -38,7 +38,7 @@ public class CustomizationGroup : MonoBehaviour
             CI.ParentGroup = this;
         }
 
-        if (AvailableItems.Count > 0)
+        if (AvailableItems.Count > 0 && !AvailableItems[0].Owned)
         {
             AvailableItems[0].Unlock();
         }
